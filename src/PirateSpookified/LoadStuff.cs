@@ -1,0 +1,178 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using DM;
+using Landfall.TABS;
+using UnityEngine;
+
+
+namespace PirateSpookified;
+
+public static class SceneLoadHandler
+{
+    public static void Init()
+    {
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += OnSceneLoaded;
+    }
+
+    private static void OnSceneLoaded(
+        UnityEngine.SceneManagement.Scene scene,
+        UnityEngine.SceneManagement.LoadSceneMode mode)
+    {
+        switch (scene.name)
+        {
+            case "PirateSpookyAG":
+            case "AsiaNight":
+
+
+                if(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "PirateSpookyAG" || (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name.ToLower() == "AsiaNight".ToLower()))
+                {
+
+
+                    foreach (var root in scene.GetRootGameObjects())
+                    {
+                        var renderers = root.GetComponentsInChildren<Renderer>(true);
+
+                        if(root.GetComponent<PirateWaterManager>() != null)
+                        {
+
+                            root.GetComponent<PirateWaterManager>().WaterMaterial.shader = Shader.Find(root.GetComponent<PirateWaterManager>().WaterMaterial.shader.name);
+                        }
+
+                        foreach (var r in renderers)
+                        {
+                            foreach (var mat in r.sharedMaterials)
+                            {
+                                if (mat == null)
+                                {
+                                    continue;
+                                }
+
+                                mat.shader = Shader.Find(mat.shader.name) ?? mat.shader;
+                            }
+
+
+                            if (r.GetComponent<PiratePlacementTransparency>())
+                            {
+                                r.GetComponent<PiratePlacementTransparency>().Materials[0].m_oldMaterial.shader = Shader.Find(r.GetComponent<PiratePlacementTransparency>().Materials[0].m_oldMaterial.shader.name) ?? r.GetComponent<PiratePlacementTransparency>().Materials[0].m_oldMaterial.shader;
+
+                            }
+
+
+
+
+                        }
+                    }
+
+                }
+
+          
+
+                break;
+
+        }
+    }
+}
+
+
+public class LoadStuff : MonoBehaviour
+{
+    public static void LoadAssets(bool reload)
+    {
+        LandfallContentDatabase contentDatabase = ContentDatabase.Instance().LandfallContentDatabase;
+            
+        var AShitBuncha = Directory.GetFiles(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "*.ab", SearchOption.TopDirectoryOnly);
+       
+        if (AShitBuncha.Length == 0)
+        {
+            Debug.LogError("No .ab files found in current directory!");
+        }
+        else
+        {
+            foreach (var file in AShitBuncha)
+            {
+                var bundle = AssetBundle.LoadFromFile(file);
+
+                var bundleName = Path.GetFileNameWithoutExtension(file);
+
+                string loweredKey =  bundleName.ToLower();
+
+                switch (loweredKey)
+                {
+                    case "piratespooky":
+                    case "asianight":
+                        continue;
+                    default:
+                        var assets = bundle.LoadAllAssets<MapAsset>().ToList();
+
+                        var dictasset = (Dictionary<DatabaseID, UnityEngine.Object>)typeof(AssetLoader).GetField("m_nonStreamableAssets", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ContentDatabase.Instance().AssetLoader);
+
+
+
+
+
+                        if (assets.Count > 0) { 
+                             MapAsset[] mapAssets = (MapAsset[])typeof(LandfallContentDatabase).GetField("m_orderedMapAssets", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(contentDatabase);
+                        Dictionary<DatabaseID, int> allDic = new Dictionary<DatabaseID, int>();
+
+                        var mapAssets2 = new List<MapAsset>();
+
+                        for (int i = 0; i <mapAssets.Count(); i++)
+                        {
+                            mapAssets2.Add(mapAssets[i]);
+
+                        }
+
+                        foreach (var MapAsset in assets)
+                        {
+                            if(MapAsset != null)
+                            {
+
+                            mapAssets2.Add(MapAsset);
+                            MapAsset.m_mapIndex = mapAssets2.Count();
+                            }
+
+                        }
+
+                        foreach (var Asset in mapAssets2)
+                        {
+                            allDic.Add(Asset.Entity.GUID, mapAssets2.IndexOf(Asset));
+                        }
+
+                        typeof(LandfallContentDatabase).GetField("m_orderedMapAssets", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(contentDatabase, mapAssets2.ToArray());
+                        typeof(LandfallContentDatabase).GetField("m_mapAssetIndexLookup", BindingFlags.NonPublic | BindingFlags.Instance)?.SetValue(contentDatabase, allDic);
+                        }
+                        
+
+
+                        break;
+                    
+                        
+                }
+                
+            }
+        }
+        
+       
+        
+
+      
+    }
+    
+}
+public class Main : MonoBehaviour
+{
+    public void Awake()
+    {
+        Debug.Log("Loaded PirateSpookified Successfully!");
+        LoadStuff.LoadAssets(false);
+        SceneLoadHandler.Init();
+
+    }
+
+  
+    
+
+   
+}
