@@ -11,10 +11,7 @@ namespace DM
         static ContentDatabase instance = new();
         public static ContentDatabase Instance() => instance;
         public LandfallContentDatabase LandfallContentDatabase = new();
-        public AssetLoader AssetLoader = new();
     }
-
-    public class AssetLoader { private Dictionary<DatabaseID, Object> m_nonStreamableAssets = new(); }
 }
 
 namespace Landfall.TABS

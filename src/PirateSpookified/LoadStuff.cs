@@ -106,12 +106,6 @@ public class LoadStuff : MonoBehaviour
                     default:
                         var assets = bundle.LoadAllAssets<MapAsset>().ToList();
 
-                        var dictasset = (Dictionary<DatabaseID, UnityEngine.Object>)typeof(AssetLoader).GetField("m_nonStreamableAssets", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ContentDatabase.Instance().AssetLoader);
-
-
-
-
-
                         if (assets.Count > 0) { 
                              MapAsset[] mapAssets = (MapAsset[])typeof(LandfallContentDatabase).GetField("m_orderedMapAssets", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(contentDatabase);
                         Dictionary<DatabaseID, int> allDic = new Dictionary<DatabaseID, int>();
