@@ -82,15 +82,15 @@ public class LoadStuff : MonoBehaviour
     {
         LandfallContentDatabase contentDatabase = ContentDatabase.Instance().LandfallContentDatabase;
             
-        var AShitBuncha = Directory.GetFiles(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "*.ab", SearchOption.TopDirectoryOnly);
+        var bundleFiles = Directory.GetFiles(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "*.ab", SearchOption.TopDirectoryOnly);
        
-        if (AShitBuncha.Length == 0)
+        if (bundleFiles.Length == 0)
         {
             Debug.LogError("No .ab files found in current directory!");
         }
         else
         {
-            foreach (var file in AShitBuncha)
+            foreach (var file in bundleFiles)
             {
                 var bundle = AssetBundle.LoadFromFile(file);
 
@@ -108,34 +108,34 @@ public class LoadStuff : MonoBehaviour
 
                         if (assets.Count > 0) { 
                              MapAsset[] mapAssets = (MapAsset[])typeof(LandfallContentDatabase).GetField("m_orderedMapAssets", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(contentDatabase);
-                        Dictionary<DatabaseID, int> allDic = new Dictionary<DatabaseID, int>();
+                        Dictionary<DatabaseID, int> mapIndexLookup = new Dictionary<DatabaseID, int>();
 
-                        var mapAssets2 = new List<MapAsset>();
+                        var allMapAssets = new List<MapAsset>();
 
                         for (int i = 0; i <mapAssets.Count(); i++)
                         {
-                            mapAssets2.Add(mapAssets[i]);
+                            allMapAssets.Add(mapAssets[i]);
 
                         }
 
-                        foreach (var MapAsset in assets)
+                        foreach (var mapAsset in assets)
                         {
-                            if(MapAsset != null)
+                            if(mapAsset != null)
                             {
 
-                            mapAssets2.Add(MapAsset);
-                            MapAsset.m_mapIndex = mapAssets2.Count();
+                            allMapAssets.Add(mapAsset);
+                            mapAsset.m_mapIndex = allMapAssets.Count();
                             }
 
                         }
 
-                        foreach (var Asset in mapAssets2)
+                        foreach (var asset in allMapAssets)
                         {
-                            allDic.Add(Asset.Entity.GUID, mapAssets2.IndexOf(Asset));
+                            mapIndexLookup.Add(asset.Entity.GUID, allMapAssets.IndexOf(asset));
                         }
 
-                        typeof(LandfallContentDatabase).GetField("m_orderedMapAssets", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(contentDatabase, mapAssets2.ToArray());
-                        typeof(LandfallContentDatabase).GetField("m_mapAssetIndexLookup", BindingFlags.NonPublic | BindingFlags.Instance)?.SetValue(contentDatabase, allDic);
+                        typeof(LandfallContentDatabase).GetField("m_orderedMapAssets", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(contentDatabase, allMapAssets.ToArray());
+                        typeof(LandfallContentDatabase).GetField("m_mapAssetIndexLookup", BindingFlags.NonPublic | BindingFlags.Instance)?.SetValue(contentDatabase, mapIndexLookup);
                         }
                         
 
