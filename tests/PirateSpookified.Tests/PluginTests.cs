@@ -14,27 +14,27 @@ namespace PirateSpookified.Tests;
 // One class: its tests run one at a time on the stand-ins' static state.
 public class PluginTests : IDisposable
 {
-    static string PluginFolder = AppContext.BaseDirectory; // beside PirateSpookified.dll
+    static string pluginFolder = AppContext.BaseDirectory; // beside PirateSpookified.dll
     StringWriter log = new();
-    LandfallContentDatabase Database = ContentDatabase.Instance().LandfallContentDatabase;
+    LandfallContentDatabase database = ContentDatabase.Instance().LandfallContentDatabase;
 
     public PluginTests()
     {
         Console.SetOut(log);
         SceneManager.sceneLoaded = null;
-        Database.SetMapAssets(new MapAsset { name = "Game" });
+        database.SetMapAssets(new MapAsset { name = "Game" });
     }
 
-    public void Dispose() => Array.ForEach(Directory.GetFiles(PluginFolder, "*.ab"), File.Delete);
+    public void Dispose() => Array.ForEach(Directory.GetFiles(pluginFolder, "*.ab"), File.Delete);
 
-    static void Bundle(string name, string maps) => File.WriteAllText(PluginFolder + name + ".ab", maps);
+    static void Bundle(string name, string maps) => File.WriteAllText(pluginFolder + name + ".ab", maps);
 
     // As BepInEx does: each [BepInPlugin] class is added to a GameObject.
     string[] StartPlugin()
     {
         foreach (var type in typeof(Main).Assembly.GetTypes().Where(t => t.IsDefined(typeof(BepInPlugin))))
             new GameObject("BepInEx").AddComponent(type);
-        return Database.OrderedMapAssets.Select(m => m.name).ToArray();
+        return database.OrderedMapAssets.Select(m => m.name).ToArray();
     }
 
     [Fact]
@@ -44,7 +44,7 @@ public class PluginTests : IDisposable
         Bundle("PirateSpooky", "MapAsset Spooky");
         Bundle("ASIANIGHT", "MapAsset Night");
         Assert.Equal(new[] { "Game", "Cove", "Wreck" }, StartPlugin());
-        Assert.All(Database.OrderedMapAssets, (m, i) => Assert.Equal(i, Database.GetMapIndex(m.Entity.GUID)));
+        Assert.All(database.OrderedMapAssets, (m, i) => Assert.Equal(i, database.GetMapIndex(m.Entity.GUID)));
         Assert.Contains("Loaded PirateSpookified Successfully!", log.ToString());
     }
 
